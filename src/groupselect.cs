@@ -26,6 +26,7 @@ public class groupselect : MonoBehaviour {
 
 	void Start () 
 	{
+		GameManager = GameManager.me;
 		// The last valid page is the final car index.
 		pagecount = GameManager.me.car.Count-1;
 		bt_start = GameObject.Find("Start");

@@ -24,6 +24,7 @@ public class menuboost : MonoBehaviour {
 
 	void Start () 
 	{
+		GameManager = GameManager.me;
 		pagecount = GameManager.me.car.Count-1;
 		bt_start = GameObject.Find("Start");
 		money   = GameObject.Find("money").GetComponent<EasyFontTextMesh>();
