@@ -33,6 +33,9 @@ public class groupselect : MonoBehaviour {
 		BuyAll = GameObject.Find("BuyAll");
 		money   = GameObject.Find("money").GetComponent<EasyFontTextMesh>();
 		cost   = GameObject.Find("cost").GetComponent<EasyFontTextMesh>();
+		buy   = GameObject.Find("buy").GetComponent<EasyFontTextMesh>();
+		bt_gauche = GameObject.Find("Camera/gauche");
+		bt_droite = GameObject.Find("Camera/droite");
 		name   = GameObject.Find("name").GetComponent<EasyFontTextMesh>();
 		speed   = GameObject.Find("speed").GetComponent<EasyFontTextMesh>();
 
@@ -279,7 +282,7 @@ public class groupselect : MonoBehaviour {
 						}
 						else
 						{
-							GameManager.inlevel = int.Parse(gesture.pickObject.name);
+							GameManager.inlevel = page+1;
 							Application.LoadLevel("parking2");
 						}
 					}

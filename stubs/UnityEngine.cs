@@ -62,6 +62,8 @@ namespace UnityEngine {
 	public class Object {
 		public string name;
 
+		public override string ToString() { return name + " (" + GetType().Name + ")"; }
+
 		// Clones the whole object tree with its components.
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
