@@ -28,6 +28,7 @@ public class menuboost : MonoBehaviour {
 		pagecount = GameManager.me.car.Count-1;
 		bt_start = GameObject.Find("Start");
 		money   = GameObject.Find("money").GetComponent<EasyFontTextMesh>();
+		cost   = GameObject.Find("cost").GetComponent<EasyFontTextMesh>();
 		buy   = GameObject.Find("buy").GetComponent<EasyFontTextMesh>();
 		name   = GameObject.Find("name").GetComponent<EasyFontTextMesh>();
 		speed   = GameObject.Find("speed").GetComponent<EasyFontTextMesh>();
@@ -68,8 +69,6 @@ public class menuboost : MonoBehaviour {
 			money.Text = ""+GameManager.me.money+"$";
 			name.Text = ""+GameManager.me.car[page].name;
 			speed.Text = "Speed :"+GameManager.me.car[page].speed+"";
-			// cost is never assigned in Start, so this field must be set elsewhere before the
-			// first page turn.
 			cost.Text = "Cost :"+GameManager.me.car[page].cost;
 
 
@@ -357,7 +356,7 @@ public class menuboost : MonoBehaviour {
 						}
 						else
 						{
-							GameManager.inlevel = int.Parse(gesture.pickObject.name);
+							GameManager.inlevel = page+1;
 							Application.LoadLevel("parking2");
 						}
 					}
