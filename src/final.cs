@@ -34,8 +34,8 @@ public class final : MonoBehaviour {
 		finalpos = (GameObject)GameObject.Find("Last");
 		imageA = Resources.Load("image") as GameObject;
 
-		// The order is by ascending score. The indices added to seize are positions in this sorted
-		// copy, but they are later used to index GameManager.me.car, which is unsorted.
+		// The order is by ascending score. Each car goes into seize as its own index in
+		// GameManager.me.car.
 		var lstud = GameManager.me.car.OrderBy(s => s.score).ToList();
 		int luck = 0;
 
@@ -45,7 +45,7 @@ public class final : MonoBehaviour {
 			{
 				// Each group contributes at most two entries. A group with fewer than two cars
 				// adds fewer, and that shifts every later pair in seize.
-				GameManager.me.seize.Add(i);
+				GameManager.me.seize.Add(GameManager.me.car.IndexOf(lstud[i]));
 				luck++;
 				if(luck==2)
 
@@ -58,7 +58,7 @@ public class final : MonoBehaviour {
 		{
 			if(lstud[i].group == 1)
 			{
-				GameManager.me.seize.Add(i);
+				GameManager.me.seize.Add(GameManager.me.car.IndexOf(lstud[i]));
 				luck++;
 				if(luck==2)
 
@@ -71,7 +71,7 @@ public class final : MonoBehaviour {
 		{
 			if(lstud[i].group == 2)
 			{
-				GameManager.me.seize.Add(i);
+				GameManager.me.seize.Add(GameManager.me.car.IndexOf(lstud[i]));
 				luck++;
 				if(luck==2)
 
@@ -84,7 +84,7 @@ public class final : MonoBehaviour {
 		{
 			if(lstud[i].group == 3)
 			{
-				GameManager.me.seize.Add(i);
+				GameManager.me.seize.Add(GameManager.me.car.IndexOf(lstud[i]));
 				luck++;
 				if(luck==2)
 
@@ -97,7 +97,7 @@ public class final : MonoBehaviour {
 		{
 			if(lstud[i].group == 4)
 			{
-				GameManager.me.seize.Add(i);
+				GameManager.me.seize.Add(GameManager.me.car.IndexOf(lstud[i]));
 				luck++;
 				if(luck==2)
 
@@ -110,7 +110,7 @@ public class final : MonoBehaviour {
 		{
 			if(lstud[i].group == 5)
 			{
-				GameManager.me.seize.Add(i);
+				GameManager.me.seize.Add(GameManager.me.car.IndexOf(lstud[i]));
 				luck++;
 				if(luck==2)
 
@@ -123,7 +123,7 @@ public class final : MonoBehaviour {
 		{
 			if(lstud[i].group == 6)
 			{
-				GameManager.me.seize.Add(i);
+				GameManager.me.seize.Add(GameManager.me.car.IndexOf(lstud[i]));
 				luck++;
 				if(luck==2)
 
@@ -136,7 +136,7 @@ public class final : MonoBehaviour {
 		{
 			if(lstud[i].group == 7)
 			{
-				GameManager.me.seize.Add(i);
+				GameManager.me.seize.Add(GameManager.me.car.IndexOf(lstud[i]));
 				luck++;
 				if(luck==2)
 
@@ -307,12 +307,11 @@ public class final : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Plays the match at index inlevel. It loads "Final" once inlevel reaches the last index, so
-	/// that last match is never played here.
+	/// Plays the match at index inlevel. It loads "Final" once every queued match has been played.
 	/// </summary>
 	void make_match()
 	{
-		if(GameManager.me.list_match.Count-1 != GameManager.me.inlevel)
+		if(GameManager.me.inlevel < GameManager.me.list_match.Count)
 		{
 			// When the player's car is in the match, the player is always stored as teamA and the
 			// opponent as teamB.
