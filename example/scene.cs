@@ -136,7 +136,7 @@ public static class scene {
 		foreach (string part in path.Take(path.Length - 1)) o = o is IList ? ((IList)o)[int.Parse(part)] : o.GetType().GetField(part).GetValue(o);
 		string last = path[path.Length - 1];
 		if (o is IList) ((IList)o)[int.Parse(last)] = convert(pair[1], ((IList)o)[int.Parse(last)].GetType());
-		else o.GetType().GetField(last).SetValue(o, convert(pair[1], o.GetType().GetField(last).FieldType));
+		else { FieldInfo field = o.GetType().GetField(last); field.SetValue(o, convert(pair[1], field.FieldType)); }
 	}
 
 	static object convert(string value, System.Type type)
