@@ -37,7 +37,7 @@ public static class scene {
 			gm.car.Add(new voiture { name = "car" + i, texture = new Texture { name = "car" + i }, speed = 100 + i,
 				cost = 100 * (i % 4 + 1), group = i / 4, score = i * 13 % 32, igot = i == 0 });
 			gm.costlvl.Add(50 * (i + 1));
-			gm.igotlvl.Add(i == 0 ? 0 : 150);
+			gm.igotlvl.Add(i == 0 ? 0 : 1);
 		}
 		for (int i = 0; i < 8; i++) gm.stuff.Add(new boost { cost = 100, group = 1 });
 		for (int i = 0; i < 20; i++) gm.levelStars.Add(i % 3);
@@ -64,7 +64,9 @@ public static class scene {
 			return screen = menu.AddComponent<menuboost>();
 		}
 		made("BuyAll", null);
-		for (int i = 0; i < 4; i++) picture("image" + i, null);
+		// The four pictures share one material, as a scene's do.
+		Material shared = picture("image0", null).renderer.sharedMaterial;
+		for (int i = 1; i < 4; i++) picture("image" + i, null).renderer.sharedMaterial = shared;
 		return screen = menu.AddComponent<groupselect>();
 	}
 

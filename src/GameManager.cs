@@ -14,7 +14,7 @@ public class GameManager : MonoBehaviour {
 	public int money;
 	// One a level, 20 levels.
 	public List<int> levelStars = new List<int>();
-	// One a car page: a level's cost, and what is still to pay for it (0 once it is had).
+	// One a car page: a level's cost, and 0 once the level is had.
 	public List<int> costlvl = new List<int>();
 	public List<int> igotlvl = new List<int>();
 	public int incar;

@@ -39,19 +39,18 @@ public class groupselect : MonoBehaviour {
 		name   = GameObject.Find("name").GetComponent<EasyFontTextMesh>();
 		speed   = GameObject.Find("speed").GetComponent<EasyFontTextMesh>();
 
-		// Every image0 to image3 ends up showing the last car in group, because each match
-		// overwrites the one before.
+		// image0 to image3 show the first four cars in group, each on its own copy of the material.
 		for(int i = 0;i<4; i++)
 		{
 
-
+		int n = 0;
 		
 		for (int j = 0; j < GameManager.me.car.Count; j++)
 		{
-			if (GameManager.me.car[j].group == group)
+			if (GameManager.me.car[j].group == group && n++ == i)
 			{
 				image = GameObject.Find("image"+i);
-				image.renderer.sharedMaterial.mainTexture = GameManager.me.car[j].texture;
+				image.renderer.material.mainTexture = GameManager.me.car[j].texture;
 			}
 		}
 		}
@@ -81,12 +80,12 @@ public class groupselect : MonoBehaviour {
 	void LateUpdate(  ) 
 	{
 		
+		money.Text = ""+GameManager.me.money+"$";
 		if(!ready)
 		{	
 			
-			// The text refreshes only while a page-turn animation runs, that is while ready is
-			// false.
-			money.Text = ""+GameManager.me.money+"$";
+			// The car's texts refresh only while a page-turn animation runs, that is while ready
+			// is false.
 			name.Text = ""+GameManager.me.car[page].name;
 			speed.Text = "Speed :"+GameManager.me.car[page].speed+"";
 			cost.Text = "Cost :"+GameManager.me.car[page].cost;
@@ -255,7 +254,8 @@ public class groupselect : MonoBehaviour {
 					}
 					else
 					{
-						GameManager.me.money -=GameManager.igotlvl[page];
+						GameManager.me.money -=GameManager.costlvl[page];
+						GameManager.igotlvl[page] = 0;
 					}
 					
 				}

@@ -63,10 +63,10 @@ public class menuboost : MonoBehaviour {
 	{
 
 		
+		money.Text = ""+GameManager.me.money+"$";
 		if(!ready)
 		{	
 			
-			money.Text = ""+GameManager.me.money+"$";
 			name.Text = ""+GameManager.me.car[page].name;
 			speed.Text = "Speed :"+GameManager.me.car[page].speed+"";
 			cost.Text = "Cost :"+GameManager.me.car[page].cost;
@@ -141,7 +141,7 @@ public class menuboost : MonoBehaviour {
 				buy.gameObject.SetActive(true);
 			}
 			
-			if(GameManager.me.car[page].cost <= GameManager.money)
+			if(GameManager.costlvl[page] <= GameManager.money)
 			{
 				if(buy.gameObject.activeSelf)
 				{	
@@ -203,7 +203,8 @@ public class menuboost : MonoBehaviour {
 			
 			
 			GameObject Btbase = GameObject.Find(str+"/BtBase");
-			Btbase.name =str;
+			// Two digits, so that a level's base is not taken for the upgrade buttons "0" to "7".
+			Btbase.name =j.ToString("00");
 			
 			message.text = j.ToString();
 		}
@@ -244,16 +245,16 @@ public class menuboost : MonoBehaviour {
 		}
 
 	/// <summary>
-	/// Upgrades stuff[me] one level. The price is cost × current group, but only cost is deducted.
+	/// Upgrades stuff[me] one level for cost × current group.
 	/// Level 8 is the cap: the check is !=, so a level already past 8 is never blocked.
 	/// </summary>
 	void refresh(int me)
 	{
-		// Example: with cost 100 at group 3, the player needs 300 in money, 100 is taken, and
+		// Example: with cost 100 at group 3, the player needs 300 in money, 300 is taken, and
 		// group becomes 4.
 		if(GameManager.me.money >= GameManager.me.stuff[me].cost * GameManager.me.stuff[me].group&& GameManager.me.stuff[me].group !=8)
 		{
-			GameManager.me.money-=GameManager.me.stuff[me].cost ;
+			GameManager.me.money-=GameManager.me.stuff[me].cost * GameManager.me.stuff[me].group;
 			GameManager.me.stuff[me].group ++;
 		}
 		Debug.Log("refresh "+me);
@@ -329,7 +330,8 @@ public class menuboost : MonoBehaviour {
 					}
 					else
 					{
-						GameManager.me.money -=GameManager.igotlvl[page];
+						GameManager.me.money -=GameManager.costlvl[page];
+						GameManager.igotlvl[page] = 0;
 					}
 					
 				}

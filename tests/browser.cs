@@ -32,7 +32,7 @@ public class browser {
 	{
 		run(script, "CarSelect", "wait:0.1");
 		if (script == "menuboost") Assert.Same(gm.car[0].texture, texture("image"));
-		else for (int i = 0; i < 4; i++) Assert.Equal(0, gm.car.Single(c => c.texture == texture("image" + i)).group);
+		else for (int i = 0; i < 4; i++) Assert.Same(gm.car[i].texture, texture("image" + i));
 		Assert.Equal(20, Engine.objects.Count(o => o.GetComponent<TextMesh>() != null));
 		for (int j = 1; j <= 20; j++)
 		{
@@ -73,7 +73,7 @@ public class browser {
 		Assert.True(gm.car[1].igot);
 		Assert.Equal(800, gm.money);
 		run(script, "LevelSelect", "wait:1.1", "swipe:Left", "wait:2", "touch:buy");
-		Assert.Equal(850, gm.money);
+		Assert.Equal((900, 0), (gm.money, gm.igotlvl[1]));
 		Assert.False(gm.car[1].igot);
 		if (script == "menuboost") return;
 		steps("touch:BuyAll");
@@ -98,6 +98,10 @@ public class browser {
 		Assert.Equal((12, "parking2"), (gm.inlevel, Application.loadedLevelName));
 		string[] removed = { "gauche", "droite", "Start", "money", "buy", "cost" };
 		Assert.DoesNotContain(Engine.objects, o => removed.Contains(o.name));
+		if (script == "groupselect") return;
+		// Level 3's base, which a tap picks, is not the upgrade button "3".
+		run(script, "CarSelect", "wait:1.1", "touch:3/03");
+		Assert.Equal((3, "parking2", 1), (gm.inlevel, Application.loadedLevelName, gm.stuff[3].group));
 	}
 
 	[Fact]
@@ -113,7 +117,9 @@ public class browser {
 		Assert.Equal(("50$", true, false), (text("cost"), shown("Start"), shown("buy")));
 		steps("wait:1", "swipe:Left", "wait:2");
 		Assert.Equal(("100$", false, true, true), (text("cost"), shown("Start"), shown("cost"), shown("buy")));
-		steps("set:money=150", "wait:0.1");
+		steps("set:money=100", "wait:0.1");
+		Assert.True(shown("buy"));
+		steps("set:money=99", "wait:0.1");
 		Assert.False(shown("buy"));
 	}
 
@@ -125,7 +131,7 @@ public class browser {
 		steps("set:stuff.3.group=7", "set:money=699", "touch:boost/3");
 		Assert.Equal((7, 699), (gm.stuff[3].group, gm.money));
 		steps("set:money=700", "touch:boost/3");
-		Assert.Equal((8, 600), (gm.stuff[3].group, gm.money));
+		Assert.Equal((8, 0), (gm.stuff[3].group, gm.money));
 		steps("set:money=5000", "touch:boost/3");
 		Assert.Equal((8, 5000), (gm.stuff[3].group, gm.money));
 	}
