@@ -36,16 +36,16 @@ public class final : MonoBehaviour {
 
 		// The order is by ascending score. Each car goes into seize as its own index in
 		// GameManager.me.car.
-		var lstud = GameManager.me.car.OrderBy(s => s.score).ToList();
+		var classement = GameManager.me.car.OrderBy(s => s.score).ToList();
 		int luck = 0;
 
-		for(int i = 0 ; i<lstud.Count ; i++)
+		for(int i = 0 ; i<classement.Count ; i++)
 		{
-			if(lstud[i].group == 0)
+			if(classement[i].group == 0)
 			{
 				// Each group contributes at most two entries. A group with fewer than two cars
 				// adds fewer, and that shifts every later pair in seize.
-				GameManager.me.seize.Add(GameManager.me.car.IndexOf(lstud[i]));
+				GameManager.me.seize.Add(GameManager.me.car.IndexOf(classement[i]));
 				luck++;
 				if(luck==2)
 
@@ -54,11 +54,11 @@ public class final : MonoBehaviour {
 		}
 
 		luck=0;
-		for(int i = 0 ; i<lstud.Count ; i++)
+		for(int i = 0 ; i<classement.Count ; i++)
 		{
-			if(lstud[i].group == 1)
+			if(classement[i].group == 1)
 			{
-				GameManager.me.seize.Add(GameManager.me.car.IndexOf(lstud[i]));
+				GameManager.me.seize.Add(GameManager.me.car.IndexOf(classement[i]));
 				luck++;
 				if(luck==2)
 
@@ -67,11 +67,11 @@ public class final : MonoBehaviour {
 		}
 
 		luck=0;
-		for(int i = 0 ; i<lstud.Count ; i++)
+		for(int i = 0 ; i<classement.Count ; i++)
 		{
-			if(lstud[i].group == 2)
+			if(classement[i].group == 2)
 			{
-				GameManager.me.seize.Add(GameManager.me.car.IndexOf(lstud[i]));
+				GameManager.me.seize.Add(GameManager.me.car.IndexOf(classement[i]));
 				luck++;
 				if(luck==2)
 
@@ -80,11 +80,11 @@ public class final : MonoBehaviour {
 		}
 
 		luck=0;
-		for(int i = 0 ; i<lstud.Count ; i++)
+		for(int i = 0 ; i<classement.Count ; i++)
 		{
-			if(lstud[i].group == 3)
+			if(classement[i].group == 3)
 			{
-				GameManager.me.seize.Add(GameManager.me.car.IndexOf(lstud[i]));
+				GameManager.me.seize.Add(GameManager.me.car.IndexOf(classement[i]));
 				luck++;
 				if(luck==2)
 
@@ -93,11 +93,11 @@ public class final : MonoBehaviour {
 		}
 
 		luck=0;
-		for(int i = 0 ; i<lstud.Count ; i++)
+		for(int i = 0 ; i<classement.Count ; i++)
 		{
-			if(lstud[i].group == 4)
+			if(classement[i].group == 4)
 			{
-				GameManager.me.seize.Add(GameManager.me.car.IndexOf(lstud[i]));
+				GameManager.me.seize.Add(GameManager.me.car.IndexOf(classement[i]));
 				luck++;
 				if(luck==2)
 
@@ -106,11 +106,11 @@ public class final : MonoBehaviour {
 		}
 
 		luck=0;
-		for(int i = 0 ; i<lstud.Count ; i++)
+		for(int i = 0 ; i<classement.Count ; i++)
 		{
-			if(lstud[i].group == 5)
+			if(classement[i].group == 5)
 			{
-				GameManager.me.seize.Add(GameManager.me.car.IndexOf(lstud[i]));
+				GameManager.me.seize.Add(GameManager.me.car.IndexOf(classement[i]));
 				luck++;
 				if(luck==2)
 
@@ -119,11 +119,11 @@ public class final : MonoBehaviour {
 		}
 
 		luck=0;
-		for(int i = 0 ; i<lstud.Count ; i++)
+		for(int i = 0 ; i<classement.Count ; i++)
 		{
-			if(lstud[i].group == 6)
+			if(classement[i].group == 6)
 			{
-				GameManager.me.seize.Add(GameManager.me.car.IndexOf(lstud[i]));
+				GameManager.me.seize.Add(GameManager.me.car.IndexOf(classement[i]));
 				luck++;
 				if(luck==2)
 
@@ -132,11 +132,11 @@ public class final : MonoBehaviour {
 		}
 
 		luck=0;
-		for(int i = 0 ; i<lstud.Count ; i++)
+		for(int i = 0 ; i<classement.Count ; i++)
 		{
-			if(lstud[i].group == 7)
+			if(classement[i].group == 7)
 			{
-				GameManager.me.seize.Add(GameManager.me.car.IndexOf(lstud[i]));
+				GameManager.me.seize.Add(GameManager.me.car.IndexOf(classement[i]));
 				luck++;
 				if(luck==2)
 
@@ -147,53 +147,53 @@ public class final : MonoBehaviour {
 
 		if(GameManager.me.onfinal== 1)
 		{
-			bool lol = false;
+			bool impair = false;
 			for(int i = 0 ; i<GameManager.me.seize.Count ; i++)
 			{
-				if(!lol)
+				if(!impair)
 				{
 					// Pairs are made from consecutive entries (0,1), (2,3) and so on. An odd count
 					// makes i+1 run past the end of the list.
 					GameManager.me.addmatch(GameManager.me.seize[i],GameManager.me.seize[i+1]);
 				}
-				lol = !lol;
+				impair = !impair;
 
 			}
 		}
 		else if(GameManager.me.onfinal==2)
 		{
-			bool lol = false;
+			bool impair = false;
 			for(int i=0 ; i<GameManager.me.huit.Count ; i++ )
 			{
-				if(!lol)
+				if(!impair)
 				{
 					GameManager.me.addmatch(GameManager.me.huit[i],GameManager.me.huit[i+1]);
 				}
-				lol = !lol;
+				impair = !impair;
 			}
 		}
 		else if(GameManager.me.onfinal==3)
 		{
-			bool lol = false;
+			bool impair = false;
 			for(int i = 0; i<GameManager.me.quatre.Count ; i++)
 			{
-				if(!lol)
+				if(!impair)
 					GameManager.me.addmatch(GameManager.me.quatre[i],GameManager.me.quatre[i+1]);
-				lol = !lol;
+				impair = !impair;
 			}
 		}
 		else if(GameManager.me.onfinal==4)
 		{
-			bool lol = false;
+			bool impair = false;
 			for(int i = 0 ; i<GameManager.me.demi.Count ; i++)
 			{
-				if(!lol)
+				if(!impair)
 				{
 					GameManager.me.addmatch(GameManager.me.demi[i],GameManager.me.demi[i+1]);
 
 				}
 				
-				lol = !lol;
+				impair = !impair;
 			}
 		}
 		else if(GameManager.me.onfinal == 5)
