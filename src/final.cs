@@ -383,11 +383,11 @@ public class final : MonoBehaviour {
 	void hot(GameObject me)
 	{
 		
-		Vector3 car = me.transform.localScale;
+		Vector3 scale = me.transform.localScale;
 		TweenParms tp = new TweenParms();
 		
-		// All three axes use car.x, so a non-uniform scale becomes uniform at 1.5 times x.
-		tp.Prop("localScale",new Vector3(car.x*1.5f,car.x*1.5f,car.x*1.5f),true);
+		// All three axes use scale.x, so a non-uniform scale becomes uniform at 1.5 times x.
+		tp.Prop("localScale",new Vector3(scale.x*1.5f,scale.x*1.5f,scale.x*1.5f),true);
 		tp.Ease(EaseType.EaseInOutBounce);
 		HOTween.Shake(me.transform,.5f,tp,.1f,.12f);
 

@@ -245,19 +245,19 @@ public class menuboost : MonoBehaviour {
 		}
 
 	/// <summary>
-	/// Upgrades stuff[me] one level for cost × current group.
+	/// Upgrades stuff[item] one level for cost × current group.
 	/// Level 8 is the cap: the check is !=, so a level already past 8 is never blocked.
 	/// </summary>
-	void refresh(int me)
+	void refresh(int item)
 	{
 		// Example: with cost 100 at group 3, the player needs 300 in money, 300 is taken, and
 		// group becomes 4.
-		if(GameManager.me.money >= GameManager.me.stuff[me].cost * GameManager.me.stuff[me].group&& GameManager.me.stuff[me].group !=8)
+		if(GameManager.me.money >= GameManager.me.stuff[item].cost * GameManager.me.stuff[item].group&& GameManager.me.stuff[item].group !=8)
 		{
-			GameManager.me.money-=GameManager.me.stuff[me].cost * GameManager.me.stuff[me].group;
-			GameManager.me.stuff[me].group ++;
+			GameManager.me.money-=GameManager.me.stuff[item].cost * GameManager.me.stuff[item].group;
+			GameManager.me.stuff[item].group ++;
 		}
-		Debug.Log("refresh "+me);
+		Debug.Log("refresh "+item);
 	}
 
 	void On_TouchStart(Gesture gesture)
