@@ -31,7 +31,7 @@ public class final : MonoBehaviour {
 		// The coroutine starts before any seeding. After one second it loads another scene, so the
 		// seeding and bracket drawing below must finish within this frame.
 		StartCoroutine("after");
-		finalpos = (GameObject)GameObject.Find("Last");
+		finalpos = GameObject.Find("Last");
 		imageA = Resources.Load("image") as GameObject;
 
 		// The order is by ascending score. Each car goes into seize as its own index in
@@ -269,7 +269,6 @@ public class final : MonoBehaviour {
 		if(GameManager.me.onfinal == 5)
 		{
 			GameObject go = (GameObject)Instantiate(imageA,finalpos.transform.position,Quaternion.identity);
-			go.name = luck.ToString();
 			// luck still holds its value from the last round loop, so this is not always "0final".
 			go.name = luck.ToString()+"final";
 			go.renderer.material.mainTexture = GameManager.me.car[GameManager.me.finaliste].texture;

@@ -122,7 +122,7 @@ public class groupselect : MonoBehaviour {
 	/// </summary>
 	void createGridMenu(float largeurBT,float hauteurBT,float nbCol,float nbBt,float bx, float by,float page)
 	{
-		int nbColSup = int.Parse(nbCol.ToString());
+		int nbColSup = (int)nbCol;
 		for (int i=0 ;  i<nbBt  ; i++)
 		{
 			float posX = bx+(largeurBT*(i%nbColSup));
@@ -148,8 +148,8 @@ public class groupselect : MonoBehaviour {
 				
 			}
 			
-			GameObject Locked = GameObject.Find(str.ToString()+"/Locked");
-			GameObject Stars = GameObject.Find(str.ToString()+"/Stars");
+			GameObject Locked = GameObject.Find(str+"/Locked");
+			GameObject Stars = GameObject.Find(str+"/Stars");
 			
 			
 			
@@ -157,7 +157,7 @@ public class groupselect : MonoBehaviour {
 			message.gameObject.SetActive(true);
 
 			// levelStars must hold at least 20 entries, the highest button number built here.
-			if(GameManager.levelStars[int.Parse(j.ToString())-1]>0)
+			if(GameManager.levelStars[(int)j-1]>0)
 			{
 				
 			}

@@ -159,7 +159,7 @@ public class menuboost : MonoBehaviour {
 	
 	void createGridMenu(float largeurBT,float hauteurBT,float nbCol,float nbBt,float bx, float by,float page)
 	{
-		int nbColSup = int.Parse(nbCol.ToString());
+		int nbColSup = (int)nbCol;
 		for (int i=0 ;  i<nbBt  ; i++)
 		{
 			float posX = bx+(largeurBT*(i%nbColSup));
@@ -184,14 +184,14 @@ public class menuboost : MonoBehaviour {
 				
 			}
 			
-			GameObject Locked = GameObject.Find(str.ToString()+"/Locked");
-			GameObject Stars = GameObject.Find(str.ToString()+"/Stars");
+			GameObject Locked = GameObject.Find(str+"/Locked");
+			GameObject Stars = GameObject.Find(str+"/Stars");
 	
 			
 			Locked.gameObject.SetActive(false);
 			message.gameObject.SetActive(true);
 			
-			if(GameManager.levelStars[int.Parse(j.ToString())-1]>0)
+			if(GameManager.levelStars[(int)j-1]>0)
 			{
 				
 			}
